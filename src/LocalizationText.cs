@@ -14,6 +14,11 @@ public class LocalizationText : MonoBehaviour
 	{
 		PutValueInDictionary(Curlanguage);
 	}
+
+	void Awake()
+	{
+		InitText();
+	}
 	
 	public enum GameLanguage
 	{

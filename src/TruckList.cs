@@ -475,8 +475,18 @@ public class TruckList : MonoBehaviour
         this.transform.GetChild(8).gameObject.SetActive(false);
         transform.parent.parent.gameObject.SetActive(false);
     }
+    /// <summary>
+    /// Plays the video; once it is watched, the ad trial of the truck shown starts and the truck is
+    /// granted.
+    /// </summary>
     public void Revive()
     {
+        CytarenSdk.PlayVideo(() =>
+        {
+            PlayerPrefs.SetInt("IsInRevive", 1);
+            PlayerPrefs.SetString("ReviveName", Wy_nowTruckName);
+            WatchAdsToGet(Wy_nowTruckName);
+        });
     }
 
     /// <summary>

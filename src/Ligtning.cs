@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class Ligtning : MonoBehaviour
+{
+    public float rainIntensity;
+}

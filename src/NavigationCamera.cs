@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class NavigationCamera : MonoBehaviour
+{
+    public Transform target;
+}

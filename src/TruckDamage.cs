@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Only stripped from the menu's display truck by WelcomeInit.
+public class TruckDamage : MonoBehaviour
+{
+}
