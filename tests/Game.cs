@@ -41,6 +41,7 @@ static class Game
     public static T Get<T>(string path) { return Find(path).GetComponent<T>(); }
     public static string Text(string path) { return Get<Text>(path).text; }
     public static bool Shown(string path) { return Find(path) != null && Find(path).activeInHierarchy; }
+    public static bool On(string path) { return Find(path).activeSelf; }
 
     // A tap: only an active, interactable button answers.
     public static void Click(string path)
