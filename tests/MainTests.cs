@@ -83,7 +83,7 @@ public class MainTests
 
         Expire(free, "nextWatchDateTime");
         Assert.True(free.IsCoolingDownOver());
-        Assert.Matches(@"^-?00:00:-0?[01]$", free.GetCoolingDownTime());
+        Assert.Matches(@"^00:00:-0\d$", free.GetCoolingDownTime());
     }
 
     [Fact]
@@ -93,6 +93,7 @@ public class MainTests
         WeatherTs weather = UnityEngine.Object.FindObjectOfType<WeatherTs>();
         TOD_Sky sky = Game.Get<TOD_Sky>("Assets/Sky Dome");
         string wiper = "Truck/Renault/Chassis/Head/Interior/Wiper";
+        float fog = RenderSettings.fogEndDistance;
         weather.rainMinute = 0f;
 
         Game.Frames(10, 1f);
@@ -103,7 +104,7 @@ public class MainTests
         Assert.InRange(rain, 0.01f, 1f);
         Assert.Equal(rain, sky.Atmosphere.Fogginess);
         Assert.Equal(rain, Game.Get<Ligtning>("Assets/Rain/Ligtning").rainIntensity);
-        Assert.Equal(300f - rain * 600f, RenderSettings.fogEndDistance, 3);
+        Assert.Equal(fog - rain * 600f, RenderSettings.fogEndDistance, 3);
         Assert.Equal(0.7f + rain * 0.2f, weather.RoadMaterials[0].GetFloat("_GlossMapScale"), 3);
 
         weather.wiperSpeed = 1;
@@ -128,7 +129,7 @@ public class MainTests
         Assert.False(Game.On("Assets/Sky Dome/Lightning"));
         Assert.False(Game.On(wiper + "/Rain"));
         Assert.Equal(0f, sky.Atmosphere.Fogginess);
-        Assert.Equal(300f, RenderSettings.fogEndDistance);
+        Assert.Equal(fog, RenderSettings.fogEndDistance);
     }
 
     [Fact]

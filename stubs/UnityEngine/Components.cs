@@ -74,10 +74,7 @@ namespace UnityEngine
 
     public class Sprite : Object { }
 
-    public class TextAsset : Object
-    {
-        public string text = "";
-    }
+    public class TextAsset : Object { }
 
     public class RuntimeAnimatorController : Object { }
 
