@@ -52,9 +52,9 @@ static class Program
                     waitUntil = clock.Elapsed.TotalSeconds + s;
                 else
                 {
-                    // A handler's exception is printed and the game goes on, as the engine does for messages.
+                    // A handler's exception is logged and the game goes on, as the engine does for messages.
                     try { Run(words[0], rest); }
-                    catch (Exception e) { Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace); }
+                    catch (Exception e) { UnityEngine.Debug.LogException(e); }
                 }
             }
             double spare = 1.0 / 30 - (clock.Elapsed.TotalSeconds - last);

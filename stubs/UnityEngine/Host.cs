@@ -187,11 +187,6 @@ namespace UnityEngine
                 if (child.gameObject.activeSelf) ActiveChanged(child.gameObject, on);
         }
 
-        internal static void Activate(GameObject go)
-        {
-            if (go.activeInHierarchy) ActiveChanged(go, true);
-        }
-
         internal static void Send(MonoBehaviour b, string method)
         {
             Type type = b.GetType();
@@ -202,14 +197,7 @@ namespace UnityEngine
                 methods[(type, method)] = m;
             }
             try { m?.Invoke(b, null); }
-            catch (TargetInvocationException e) { Log(e.InnerException); }
-        }
-
-        // An exception inside a message is logged and the frame goes on, as in Unity.
-        internal static void Log(Exception e)
-        {
-            Exceptions.Add(e);
-            Console.WriteLine(e.GetType().Name + ": " + e.Message + Environment.NewLine + e.StackTrace);
+            catch (TargetInvocationException e) { Debug.LogException(e.InnerException); }
         }
 
         public static void LoadPrefs(string file)

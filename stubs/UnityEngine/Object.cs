@@ -46,9 +46,9 @@ namespace UnityEngine
             copy.name = source.name + "(Clone)";
             foreach (Object o in map.Values)
                 if (o is Component comp) comp.Remap(map);
-            if (parent == null) copy.transform.SetRoot(Host.Target);
+            copy.transform.SetRoot(Host.Target);
             copy.transform.SetScene(parent != null ? parent.gameObject.scene : Host.Target);
-            Host.Activate(copy);
+            if (copy.activeInHierarchy) Host.ActiveChanged(copy, true);
             return map[original];
         }
 
@@ -249,7 +249,7 @@ namespace UnityEngine
             catch (Exception e)
             {
                 done = true;
-                Host.Log(e);
+                Debug.LogException(e);
             }
             frame = Host.frameCount;
             if (done) owner.coroutines.Remove(this);

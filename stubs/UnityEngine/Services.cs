@@ -8,6 +8,13 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) { Console.WriteLine(message); }
+
+        // An exception inside a message is logged and the frame goes on, as in Unity.
+        public static void LogException(Exception exception)
+        {
+            Host.Exceptions.Add(exception);
+            Console.WriteLine(exception.GetType().Name + ": " + exception.Message + Environment.NewLine + exception.StackTrace);
+        }
     }
 
     // Values are kept as invariant text, so the host can keep them in a plain key=value file.
