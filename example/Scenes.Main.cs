@@ -181,10 +181,11 @@ public static partial class Scenes
         list.sampleTrailer = tcard;
         list.title = title.gameObject;
 
-        // The parachute offer: shown after a one-minute cooldown, for 20 seconds.
+        // The parachute offer: shown after a one-minute cooldown of its own, for 20 seconds.
         ParachuteGoods para = Make("ParachuteGoods", ui).AddComponent<ParachuteGoods>();
         para._timeType = ParachuteGoods.TimeType.Type_Second;
         para.CollingDownTime = 60;
+        para.CollingDownTag = "ParachuteCD";
         para.trucklist = list;
         para.Parachute = Btn("Parachute", para.transform, "Surprise Gift", para.ClickToParachute).gameObject;
         para.Parachute.SetActive(false);

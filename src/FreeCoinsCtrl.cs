@@ -54,8 +54,6 @@ public class FreeCoinsCtrl : MonoBehaviour {
         }
 
         instance = this;//为了VIdeoAd回调调用
-        // Every Start restarts the cooldown from now and overwrites the saved time.
-        SetLastWatchTime();
     }
 
     public void OnFreeBtnClick()
@@ -110,8 +108,7 @@ public class FreeCoinsCtrl : MonoBehaviour {
     public string GetCoolingDownTime()
     {
         TimeSpan leftTime = nextWatchDateTime - DateTime.Now;
-        // Only hours, minutes and seconds are shown, so whole days are dropped, and after expiry
-        // the values go negative.
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", leftTime.Hours, leftTime.Minutes, leftTime.Seconds);
+        // Whole days count in the hours; after expiry the values go negative.
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)leftTime.TotalHours, leftTime.Minutes, leftTime.Seconds);
     }
 }

@@ -484,6 +484,6 @@ public class LocalizationText : MonoBehaviour
         {
             return key;
         }
-        return localizeText;
+        return localizeText ?? string.Empty;
     }
 }

@@ -62,9 +62,10 @@ public class ParachuteGoods : MonoBehaviour
         }
 
 		instance = this;
-        // Runs after CDSecends is set, so every start pushes the due time a full cooldown ahead
-        // and overwrites the loaded value.
-        FreeSuccess();
+        // Runs after CDSecends is set: with no saved time, the first cooldown starts now; a saved
+        // one is kept.
+        if (!PlayerPrefs.HasKey(CollingDownTag))
+            FreeSuccess();
     }
 
 	// Update is called once per frame
@@ -173,13 +174,14 @@ public class ParachuteGoods : MonoBehaviour
     public string GetCoolingDownTime()
     {
         var ts = nextWatchDateTime - DateTime.Now;
-        // Days are dropped, so 1 day 2 hours shows "02:00:00". Parts turn negative once the
+        // Days count in the hours, so 1 day 2 hours shows "26:00:00". Parts turn negative once the
         // cooldown is over.
-        return string.Format("{0:D2}:{1:D2}:{2:D2}", ts.Hours, ts.Minutes, ts.Seconds);
+        return string.Format("{0:D2}:{1:D2}:{2:D2}", (int)ts.TotalHours, ts.Minutes, ts.Seconds);
     }
 
 	public void ClickToParachute(){
 		Parachute.SetActive (false);
+		IsInPanel_delayTime = false;
 		Parachute_WatchAdsPanel.SetActive (true);
         // Tapping restarts the cooldown, so the deadline in Update no longer matters.
         SetLastWatchTime();

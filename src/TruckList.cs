@@ -164,6 +164,7 @@ public class TruckList : MonoBehaviour
 
         foreach (Transform child in transform.Find("ScrollView/Viewport/Content").transform)
             Destroy(child.gameObject);
+        truckUIList.Clear();
 
         int y = -200;
         int counterX = 1;
@@ -171,8 +172,7 @@ public class TruckList : MonoBehaviour
         foreach(Truck truck in Trucks)
         {
             GameObject go = Instantiate(sampleTruck, truckUIParent);
-            // truckUIList is never cleared here, so each rebuild adds new entries after the
-            // destroyed ones; DisPlayTruckUIData indexes into this list by position.
+            // DisPlayTruckUIData indexes into this list by position.
             truckUIList.Add(go);
             go.SetActive(false);
             // Keeps the first card visible while the others start hidden, so the preview always
@@ -331,6 +331,7 @@ public class TruckList : MonoBehaviour
 
         transform.Find("Detail/Panel/Hp/Value").GetComponent<Text>().text = truck.Hp.ToString();
         transform.Find("Detail/Panel/BuyButton").GetComponent<Button>().onClick.RemoveAllListeners();
+        transform.Find("Detail/Panel/DriveButton").GetComponent<Button>().onClick.RemoveAllListeners();
 
         // A bought truck can be driven even when the player's level is below the truck's level; an
         // unbought one shows only the level lock.

@@ -173,13 +173,15 @@ public class WeatherTs : MonoBehaviour
                 }
             }
 
-            // The flags make each speed apply once, not on every tick. Speed 1 slows both
-            // animators and the wiper sound pitch to 0.7.
+            // The flags make each speed apply once, not on every tick; setting one clears the other,
+            // so a speed chosen again applies again. Speed 1 slows both animators and the wiper
+            // sound pitch to 0.7.
             if (!isWiperSet && wiperSpeed == 1)
             {
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
                 isWiperSet = true;
+                isWiperSet1 = false;
                 anmtr1.speed = 0.7f;
                 anmtr2.speed = 0.7f;
                 GetComponent<AudioSource>().pitch = 0.7f;
@@ -194,6 +196,7 @@ public class WeatherTs : MonoBehaviour
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
                 isWiperSet1 = true;
+                isWiperSet = false;
                 anmtr1.speed = 1f;
                 anmtr2.speed = 1f;
                 GetComponent<AudioSource>().pitch = 1f;
@@ -204,7 +207,7 @@ public class WeatherTs : MonoBehaviour
             }
 
             // Clears both flags, so either speed applies again when chosen next.
-            if (isWiperSet && wiperSpeed == 0)
+            if ((isWiperSet || isWiperSet1) && wiperSpeed == 0)
             {
                 isWiperSet = false;
                 isWiperSet1 = false;

@@ -69,6 +69,8 @@ public class GarageTests
         Assert.False(volvo);
         Assert.Equal(7, Game.Find(Cards).transform.childCount);
         Assert.False(Game.On(Cards + "/Volvo/Lvl"));
+        Game.Click(List + "/Right");
+        Assert.True(Game.On(Cards + "/Daf"));
     }
 
     [Fact]
@@ -109,6 +111,10 @@ public class GarageTests
 
         list.ShowDetail("Renault");
         Assert.False(Game.Get<Button>(Detail + "/DriveButton").interactable);
+        // Drive answers for the truck shown only, not for those shown before.
+        list.ShowDetail("Mercedes");
+        Game.Click(Detail + "/DriveButton");
+        Assert.Equal("Daf", Prefs.CurrentTruck);
 
         PlayerPrefs.SetInt("IsInRevive", 1);
         list.ShowDetail("Scania");

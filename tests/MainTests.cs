@@ -37,6 +37,11 @@ public class MainTests
         Assert.Equal(26000f, Prefs.Money);
         Assert.False(Game.Shown(Para + "/WatchAds"));
         Assert.True(Game.Shown(Para + "/Reward"));
+
+        // A restart keeps the saved due time, here already past.
+        Game.Start("Main", ("ParachuteCD", DateTime.Now.AddSeconds(-5).ToString()));
+        Game.Frames();
+        Assert.True(Game.Shown(Para + "/Parachute"));
     }
 
     [Fact]
@@ -58,6 +63,9 @@ public class MainTests
         Game.Click(Para + "/WatchAds/No");
         Assert.False(Game.Shown(Para + "/WatchAds"));
         Assert.Equal(0f, Prefs.Money);
+        Expire(para, "nextWatchDateTime");
+        Game.Frames();
+        Assert.True(Game.Shown(Para + "/Parachute"));
 
         Game.Start("Main", ("BoughtDaf", 1), ("BoughtIveco", 1), ("BoughtVolvo", 1));
         para = Game.Get<ParachuteGoods>(Para);
@@ -68,22 +76,23 @@ public class MainTests
     }
 
     [Fact]
-    public void FreeCoinsCooldownCountsDownFromTheStart()
+    public void FreeCoinsAreReadyAtFirstStart_ThenCoolDown_AndARestartKeepsTheSavedTime()
     {
         Game.Start("Main");
         FreeCoinsCtrl free = Game.Get<FreeCoinsCtrl>("UI/FreeCoins");
-
-        Assert.False(free.IsCoolingDownOver());
-        Assert.Matches(@"^00:00:2[34]$", free.GetCoolingDownTime());
-        Assert.True(DateTime.Parse(PlayerPrefs.GetString("FreeCD")) > DateTime.Now);
+        Assert.True(free.IsCoolingDownOver());
 
         Game.Click("UI/DashBoard/Free");
         Assert.True(Game.Shown("UI/FreeCoins/DelayTime"));
         Assert.False(free.Delay3SecondsIsFinish());
 
-        Expire(free, "nextWatchDateTime");
-        Assert.True(free.IsCoolingDownOver());
-        Assert.Matches(@"^00:00:-0\d$", free.GetCoolingDownTime());
+        free.FreeSuccess();
+        Assert.False(free.IsCoolingDownOver());
+        Assert.Matches(@"^00:00:2[34]$", free.GetCoolingDownTime());
+        Assert.True(DateTime.Parse(PlayerPrefs.GetString("FreeCD")) > DateTime.Now);
+
+        Game.Start("Main", ("FreeCD", DateTime.Now.AddHours(1).ToString()));
+        Assert.Matches(@"^(00:59:5\d|01:00:00)$", Game.Get<FreeCoinsCtrl>("UI/FreeCoins").GetCoolingDownTime());
     }
 
     [Fact]
@@ -107,21 +116,25 @@ public class MainTests
         Assert.Equal(fog - rain * 600f, RenderSettings.fogEndDistance, 3);
         Assert.Equal(0.7f + rain * 0.2f, weather.RoadMaterials[0].GetFloat("_GlossMapScale"), 3);
 
-        weather.wiperSpeed = 1;
-        Game.Frames(1, 1f);
-        Assert.True(Game.Shown(wiper + "/Wiper1"));
-        Assert.Equal(0.7f, Game.Get<Animator>(wiper + "/Wiper2").speed);
-        Assert.Equal(0.7f, weather.GetComponent<AudioSource>().pitch);
-        Assert.True(weather.GetComponent<AudioSource>().isPlaying);
         weather.wiperSpeed = 2;
         Game.Frames(1, 1f);
+        Assert.True(Game.Shown(wiper + "/Wiper1"));
         Assert.Equal(1f, Game.Get<Animator>(wiper + "/Wiper1").speed);
+        Assert.True(weather.GetComponent<AudioSource>().isPlaying);
         weather.wiperSpeed = 0;
         Game.Frames(1, 1f);
         Assert.False(weather.GetComponent<AudioSource>().isPlaying);
         // The wiper leaves at the end of its stroke, when the animation calls EndFrame.
         Game.Get<WiperAnim>(wiper + "/Wiper1").EndFrame();
         Assert.False(Game.Shown(wiper + "/Wiper1"));
+        foreach (int speed in new[] { 1, 2, 1 })
+        {
+            weather.wiperSpeed = speed;
+            Game.Frames(1, 1f);
+        }
+        Assert.True(Game.Shown(wiper + "/Wiper1"));
+        Assert.Equal(0.7f, Game.Get<Animator>(wiper + "/Wiper2").speed);
+        Assert.Equal(0.7f, weather.GetComponent<AudioSource>().pitch);
 
         weather.timer = 10000f;
         Game.Frames(60, 1f);

@@ -31,7 +31,7 @@ public class WelcomeTests
 
         Game.Start("Welcome");
         Assert.Equal("开始", LocalizationText.GetLocalizeTextByKey("开始"));
-        Assert.Null(LocalizationText.GetLocalizeTextByKey("no such key"));
+        Assert.Equal("", LocalizationText.GetLocalizeTextByKey("no such key"));
     }
 
     [Fact]

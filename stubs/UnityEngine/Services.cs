@@ -37,6 +37,7 @@ namespace UnityEngine
         public static void SetInt(string key, int value) { values[key] = value.ToString(CultureInfo.InvariantCulture); }
         public static void SetFloat(string key, float value) { values[key] = value.ToString("R", CultureInfo.InvariantCulture); }
         public static void SetString(string key, string value) { values[key] = value; }
+        public static bool HasKey(string key) { return values.ContainsKey(key); }
     }
 
     public static class Resources

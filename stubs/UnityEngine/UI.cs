@@ -10,8 +10,17 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected List<Delegate> calls = new List<Delegate>();
+        // Listeners added while a scene is built are the scene's own, set in the editor: they come
+        // first, and RemoveAllListeners keeps them.
+        int persistent;
 
-        public void RemoveAllListeners() { calls.Clear(); }
+        protected void Add(Delegate call)
+        {
+            if (Host.building != null) calls.Insert(persistent++, call);
+            else calls.Add(call);
+        }
+
+        public void RemoveAllListeners() { calls.RemoveRange(persistent, calls.Count - persistent); }
 
         // A copied object gets its own event with the same listeners.
         internal UnityEventBase Copy()
@@ -24,13 +33,13 @@ namespace UnityEngine.Events
 
     public class UnityEvent : UnityEventBase
     {
-        public void AddListener(UnityAction call) { calls.Add(call); }
+        public void AddListener(UnityAction call) { Add(call); }
         public void Invoke() { foreach (Delegate d in calls.ToArray()) ((UnityAction)d)(); }
     }
 
     public class UnityEvent<T0> : UnityEventBase
     {
-        public void AddListener(UnityAction<T0> call) { calls.Add(call); }
+        public void AddListener(UnityAction<T0> call) { Add(call); }
         public void Invoke(T0 arg0) { foreach (Delegate d in calls.ToArray()) ((UnityAction<T0>)d)(arg0); }
     }
 }
