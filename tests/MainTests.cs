@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using System.Reflection;
 using DigitalRuby.RainMaker;
-using FluffyRenrolin.DevTools.Extensions;
+using FluffyUnderware.DevTools.Extensions;
 using UnityEngine;
 using Xunit;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-namespace FluffyRenrolin.DevTools.Extensions
+namespace FluffyUnderware.DevTools.Extensions
 {
     public static class Vector3Ext
     {

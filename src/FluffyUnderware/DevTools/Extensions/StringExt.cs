@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-namespace FluffyRenrolin.DevTools.Extensions
+namespace FluffyUnderware.DevTools.Extensions
 {
     public static class StringExt
     {
