@@ -33,7 +33,7 @@ public class WeatherTs : MonoBehaviour
 
     private Material rainDrops;
 
-    WiperAnim anim, anim1;
+    WiperAnim wiper1Anim, wiper2Anim;
     private Animator anmtr1, anmtr2;
     [HideInInspector]
     public int wiperSpeed;
@@ -42,7 +42,7 @@ public class WeatherTs : MonoBehaviour
     private WaitForSeconds shortWait = new WaitForSeconds(1);
     private bool startRain = false;
     private bool stopRain = false;
-    private bool isWiperSet, isWiperSet1;
+    private bool isWiperSpeed1Set, isWiperSpeed2Set;
     void Awake()
     {
         sky = GameObject.Find("Assets/Sky Dome").GetComponent<TOD_Sky>();
@@ -66,11 +66,11 @@ public class WeatherTs : MonoBehaviour
         }
 
         // rainMinute and duration are in minutes and are compared against the tick count in
-        // Update1.
+        // UpdateEverySecond.
         rainMinute = UnityEngine.Random.Range(rainMinuteMin, rainMinuteMax);
         duration = UnityEngine.Random.Range(durationMin, durationMax);
         intensity = UnityEngine.Random.Range(0.6f, 1f);
-        StartCoroutine(Update1());
+        StartCoroutine(UpdateEverySecond());
     }
 
     
@@ -84,8 +84,8 @@ public class WeatherTs : MonoBehaviour
         wipers = FindObjectOfType<RCC_CarControllerV3>().transform.Find("Chassis/Head/Interior/Wiper");
         rainDrops = wipers.Find("Rain").GetComponent<MeshRenderer>().sharedMaterial;
 
-        anim = wipers.Find("Wiper1").GetComponent<WiperAnim>();
-        anim1 = wipers.Find("Wiper2").GetComponent<WiperAnim>();
+        wiper1Anim = wipers.Find("Wiper1").GetComponent<WiperAnim>();
+        wiper2Anim = wipers.Find("Wiper2").GetComponent<WiperAnim>();
 
 
         anmtr1 = wipers.Find("Wiper1").GetComponent<Animator>();
@@ -133,7 +133,7 @@ public class WeatherTs : MonoBehaviour
     /// Ticks once per second through shortWait, so timer counts seconds. A rainMinute of 3 starts
     /// rain after 180 ticks.
     /// </summary>
-    IEnumerator Update1()
+    IEnumerator UpdateEverySecond()
     {
         while (true)
         {
@@ -176,12 +176,12 @@ public class WeatherTs : MonoBehaviour
             // The flags make each speed apply once, not on every tick; setting one clears the other,
             // so a speed chosen again applies again. Speed 1 slows both animators and the wiper
             // sound pitch to 0.7.
-            if (!isWiperSet && wiperSpeed == 1)
+            if (!isWiperSpeed1Set && wiperSpeed == 1)
             {
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
-                isWiperSet = true;
-                isWiperSet1 = false;
+                isWiperSpeed1Set = true;
+                isWiperSpeed2Set = false;
                 anmtr1.speed = 0.7f;
                 anmtr2.speed = 0.7f;
                 GetComponent<AudioSource>().pitch = 0.7f;
@@ -191,12 +191,12 @@ public class WeatherTs : MonoBehaviour
                 }
             }
 
-            if (!isWiperSet1 && wiperSpeed == 2)
+            if (!isWiperSpeed2Set && wiperSpeed == 2)
             {
                 wipers.transform.Find("Wiper1").gameObject.SetActive(true);
                 wipers.transform.Find("Wiper2").gameObject.SetActive(true);
-                isWiperSet1 = true;
-                isWiperSet = false;
+                isWiperSpeed2Set = true;
+                isWiperSpeed1Set = false;
                 anmtr1.speed = 1f;
                 anmtr2.speed = 1f;
                 GetComponent<AudioSource>().pitch = 1f;
@@ -207,12 +207,12 @@ public class WeatherTs : MonoBehaviour
             }
 
             // Clears both flags, so either speed applies again when chosen next.
-            if ((isWiperSet || isWiperSet1) && wiperSpeed == 0)
+            if ((isWiperSpeed1Set || isWiperSpeed2Set) && wiperSpeed == 0)
             {
-                isWiperSet = false;
-                isWiperSet1 = false;
-                anim1.off();
-                anim.off();
+                isWiperSpeed1Set = false;
+                isWiperSpeed2Set = false;
+                wiper2Anim.off();
+                wiper1Anim.off();
                 GetComponent<AudioSource>().Stop();
             }
             yield return shortWait;
