@@ -39,7 +39,7 @@ public class FreeCoinsCtrl : MonoBehaviour {
         switch (_timeType)
         {
             case TimeType.Type_Day:
-                // Example: 24 with Type_Hour gives 24 * 3600 = 86400 seconds.
+                // Example: 1 with Type_Day gives 1 * 86400 = 86400 seconds.
                 CDSecends = CollingDownTime * 60 * 60 * 24;
                 break;
             case TimeType.Type_Hour:

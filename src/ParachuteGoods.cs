@@ -88,7 +88,7 @@ public class ParachuteGoods : MonoBehaviour
 
             // When all three trucks are bought, Delay20Seconds leaves DelayTimeToAD in the past.
             // This then passes at once and the cooldown restarts without showing the parachute.
-            if (Delay3SecondsIsFinish()) {
+            if (Delay20SecondsIsFinish()) {
 				IsInPanel_delayTime = false;
 				Parachute.SetActive (false);
 				Debug.Log("chaping--------------------");
@@ -112,12 +112,12 @@ public class ParachuteGoods : MonoBehaviour
             Parachute.SetActive (true);
             Debug.Log ("animation  play");
 
-            // The parachute stays offered for 20 seconds, whatever the method names say.
+            // The parachute stays offered for 20 seconds.
             DelayTimeToAD = DateTime.Now.AddSeconds (20);
         }
 	}
 
-	public bool Delay3SecondsIsFinish(){
+	public bool Delay20SecondsIsFinish(){
 		if (DateTime.Compare (DateTime.Now, DelayTimeToAD) > 0) {
 			return true;
 		} else {

@@ -496,30 +496,30 @@ public class TruckList : MonoBehaviour
     /// </summary>
     public void ReviveEnd()
     {
-        string Tempstr = PlayerPrefs.GetString("ReviveName");
+        string reviveName = PlayerPrefs.GetString("ReviveName");
         // truck_ownedNum is set only for the six names listed; any other name leaves the previous
         // value.
-        if (Tempstr == "Daf")
+        if (reviveName == "Daf")
         {
             truck_ownedNum = 3;
         }
-        else if (Tempstr == "Iveco")
+        else if (reviveName == "Iveco")
         {
             truck_ownedNum = 4;
         }
-        else if (Tempstr == "Volvo")
+        else if (reviveName == "Volvo")
         {
             truck_ownedNum = 5;
         }
-        else if (Tempstr == "Ford")
+        else if (reviveName == "Ford")
         {
             truck_ownedNum = 6;
         }
-        else if (Tempstr == "Mercedes")
+        else if (reviveName == "Mercedes")
         {
             truck_ownedNum = 7;
         }
-        else if (Tempstr == "Scania")
+        else if (reviveName == "Scania")
         {
             truck_ownedNum = 8;
         }
