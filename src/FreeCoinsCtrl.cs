@@ -10,7 +10,7 @@ public class FreeCoinsCtrl : MonoBehaviour {
     public string CollingDownTag = "FreeCD";
 
     public int CollingDownTime = 24;
-    private int CDSecends = (10);
+    private int CDSecends = 10;
     public GameObject Panel_DelayTime;//接到3秒的延遲時間
     public float daoshisanmiao=3;
     private float curTime=3;

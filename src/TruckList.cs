@@ -102,7 +102,7 @@ public class TruckList : MonoBehaviour
     public void LeftButtonClick()
     {
         currentIndex--;
-        currentIndex = (currentIndex < 0) ? currentIndex = 6 : currentIndex;
+        currentIndex = (currentIndex < 0) ? 6 : currentIndex;
         DisPlayTruckModel(truckPrefabs[currentIndex]);
         DisPlayTruckUIData(currentIndex);
     }
@@ -200,14 +200,11 @@ public class TruckList : MonoBehaviour
 
             go.transform.Find("HP/Value").GetComponent<Text>().text = truck.Hp + LocalizationText.GetLocalizeTextByKey(" HP");
             go.name = truck.Name;
-            // Copies the loop variable so each button's lambda captures this truck and not a
-            // shared variable.
-            Truck temp = truck;
 
             // Listeners are cleared before adding, so a reused button never fires ShowDetail
             // twice.
             go.transform.Find("TruckButton").GetComponent<Button>().onClick.RemoveAllListeners();
-            go.transform.Find("TruckButton").GetComponent<Button>().onClick.AddListener(() => { ShowDetail(temp.Name); });
+            go.transform.Find("TruckButton").GetComponent<Button>().onClick.AddListener(() => { ShowDetail(truck.Name); });
 
             counterX++;
             if (counterX == 3)
@@ -235,8 +232,6 @@ public class TruckList : MonoBehaviour
             go.transform.Find("Header/Text").GetComponent<Text>().text = LocalizationText.GetLocalizeTextByKey(truck.Name);
             go.transform.Find("Truck").GetComponent<Image>().sprite = truck.Image;
 
-            Truck temp = truck;
-
             go.GetComponent<Button>().onClick.RemoveAllListeners();
 
             if (!Prefs.GetTruckBought(truck.Name))
@@ -253,7 +248,7 @@ public class TruckList : MonoBehaviour
                 {
                     // Only unlocked, unbought trailers get a buy listener; an owned trailer's
                     // button has no listener at all.
-                    go.GetComponent<Button>().onClick.AddListener(() => { BuyTrailer(temp.Name, false); });
+                    go.GetComponent<Button>().onClick.AddListener(() => { BuyTrailer(truck.Name, false); });
                 }
                 go.transform.Find("Price/Value").GetComponent<Text>().text = TsTools.MoneyStr(truck.Price);
             }
@@ -536,12 +531,11 @@ public class TruckList : MonoBehaviour
     }
 
     /// <summary>
-    /// Marks the truck as owned with no charge; the money value read here is not used.
+    /// Marks the truck as owned with no charge.
     /// </summary>
     void ReviveReward(string Name)
     {
         Truck truck = GetTruckByName(Name);
-        float money = Prefs.Money;
 
         Prefs.SetTruckBought(truck.Name);
 
@@ -586,7 +580,6 @@ public class TruckList : MonoBehaviour
     void ReviveEndReward(string Name)
     {
         Truck truck = GetTruckByName(Name);
-        float money = Prefs.Money;
 
         Prefs.SetTruckReviveEnd(truck.Name);
 
@@ -836,7 +829,6 @@ public class TruckList : MonoBehaviour
             return;
         }
         GameObject prefab = Resources.Load("Truck/" + Truck) as GameObject;
-        GameObject copparent = prefab.transform.Find("Chassis").gameObject;
 
         foreach (Transform child in GameObject.Find("Assets/MenuNavigation/Tractor").transform)
         {

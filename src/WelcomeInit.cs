@@ -110,9 +110,6 @@ public class WelcomeInit : MonoBehaviour
         // The resolution saved on first run is reapplied on every launch in full screen.
         Screen.SetResolution(PlayerPrefs.GetInt("width"), PlayerPrefs.GetInt("height"), true);
 
-        int x = (int)(PlayerPrefs.GetInt("width") * 0.5f);
-        int y = (int)((PlayerPrefs.GetInt("height") - 240) * 0.5f);
-
 
         // Time scale and physics step are reset because a previous scene may have paused or
         // changed them.
@@ -143,7 +140,7 @@ public class WelcomeInit : MonoBehaviour
                 Debug.Log("welcomeInit");
                 truck.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().material.SetTexture("_DetailAlbedoMap", Resources.Load("Truck/Colors/" + Prefs.TruckBottomColor) as Texture);
             }
-            else truck.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().material.SetTexture("_DetailAlbedoMap", (Texture)null);
+            else truck.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().material.SetTexture("_DetailAlbedoMap", null);
         }
         else truck.transform.Find("Chassis/Body").GetComponent<MeshRenderer>().sharedMaterial = truck.transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial;
 
@@ -153,7 +150,7 @@ public class WelcomeInit : MonoBehaviour
             // change.
             truck.transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetTexture("_DetailAlbedoMap", Resources.Load("Truck/Colors/" + Prefs.TruckTopColor) as Texture);
         }
-        else truck.transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetTexture("_DetailAlbedoMap", (Texture)null);
+        else truck.transform.Find("Chassis/Head").GetComponent<MeshRenderer>().sharedMaterial.SetTexture("_DetailAlbedoMap", null);
 
         if (Prefs.TruckMiddleItem != 0)
         {
